@@ -67,7 +67,7 @@ namespace BeldaTor
             try
             {
                 ConfigParser config = new ConfigParser(configFile);
-                if (!config.IsServerAvailable() && (string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Top System", "showOfflineAlertGed", null) != "False")
+                if ((string)Registry.GetValue("HKEY_CURRENT_USER\\Software\\Top System", "showOfflineAlertGed", null) != "False" && !config.IsServerAvailable())
                 {
                     new FormOffline().ShowDialog();
                 }
