@@ -410,11 +410,14 @@ namespace DravaRio
 
                 // Write out the trailing boundary
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
-                WebResponse responce = webrequest.GetResponse();
-                Stream s = responce.GetResponseStream();
-                StreamReader sr = new StreamReader(s);
+                // Disposed so that the connection is freed for the next request.
+                using (WebResponse responce = webrequest.GetResponse())
+                {
+                    Stream s = responce.GetResponseStream();
+                    StreamReader sr = new StreamReader(s);
 
-                return sr.ReadToEnd();
+                    return sr.ReadToEnd();
+                }
             }
         }
 

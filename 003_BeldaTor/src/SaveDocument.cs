@@ -473,11 +473,14 @@ namespace BeldaTor
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
                 // The response body is returned as the raw string, and the callers parse it as
                 // JSON.
-                WebResponse response = webrequest.GetResponse();
-                Stream s = response.GetResponseStream();
-                StreamReader sr = new StreamReader(s);
+                // Disposed so that the connection is freed for the next request.
+                using (WebResponse response = webrequest.GetResponse())
+                {
+                    Stream s = response.GetResponseStream();
+                    StreamReader sr = new StreamReader(s);
 
-                return sr.ReadToEnd();
+                    return sr.ReadToEnd();
+                }
             }
         }
 
