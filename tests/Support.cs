@@ -41,8 +41,7 @@ public abstract class HostTest : IDisposable
 
     protected HostTest()
     {
-        Registry.CurrentUser.DeleteSubKeyTree("Software\\Top System", false);
-        Registry.CurrentUser.DeleteSubKeyTree("Software\\Sample Vendor", false);
+        ClearSettings();
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         Url = "http://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
@@ -59,6 +58,13 @@ public abstract class HostTest : IDisposable
     public void Dispose()
     {
         Store.Stop();
+        ClearSettings();
+    }
+
+    private static void ClearSettings()
+    {
+        Registry.CurrentUser.DeleteSubKeyTree("Software\\Top System", false);
+        Registry.CurrentUser.DeleteSubKeyTree("Software\\Sample Vendor", false);
     }
 
     /// <summary>Starts a part's add-in as its host does.</summary>
