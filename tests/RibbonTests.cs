@@ -52,10 +52,16 @@ public class RibbonTests : HostTest
     {
         Excel.Application excel = new Excel.Application();
         excel.Workbooks.Open(NewFile("Budget.xlsx"));
-        Action[] press = Buttons(Start<ExcelAddIn::BeldaTor.ThisAddIn>(excel), "save", "help");
+        var addIn = Start<ExcelAddIn::BeldaTor.ThisAddIn>(excel);
+        Action[] press = Buttons(addIn, "save", "help");
         Dialogs.Run(press[0], Dialogs.Close<ExcelAddIn::BeldaTor.SaveDocument>());
-        // The address comes from the store; opening it needs a browser, which Mono can't start.
+        // The help address comes from the store; opening it needs a browser, which Mono can't start.
         Exception error = Record.Exception(press[1]);
         Assert.True(error == null || error is Win32Exception, error?.ToString());
+
+        // That address is the store's, built from the user and the button's page as they were sent.
+        XElement ui = XElement.Parse(Ribbon(addIn).GetCustomUI("ribbon"));
+        var help = new ExcelAddIn::BeldaTor.Help((string)ui.Descendants(ui.Name.Namespace + "button").Last().Attribute("tag"));
+        Assert.Equal(Url + "help?coCode=JDU&coLg=FR&guid=" + Get<string>(help, "guid") + "&page=" + Get<string>(help, "page"), help.getUrlHelp(addIn.user));
     }
 }

@@ -114,6 +114,17 @@ public abstract class HostTest : IDisposable
         return path;
     }
 
+    /// <summary>Stores a new file of that case in the store, as an upload does; returns its uuid.</summary>
+    protected string Upload(string name, string caseCode, string folder)
+    {
+        using (WebClient client = new WebClient())
+        {
+            client.Headers.Add("x-token", Token);
+            byte[] answer = client.UploadFile(Url + "api/document?entity=affaire&entity_id=" + caseCode + "&idtecode=" + folder, NewFile(name));
+            return (string)Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.UTF8.GetString(answer))["document_uuid"];
+        }
+    }
+
     /// <summary>Sets the Comments property and custom ones given as name=value.</summary>
     protected static void SetProperties(object builtin, object custom, string comments, params string[] properties)
     {
@@ -140,7 +151,9 @@ public static class Dialogs
         {
             timer.Tick += (sender, e) =>
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && seen.Add(f)).ToList())
+                // The newest form only: one shown from another's Load is above it.
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !seen.Contains(f));
+                if (form != null && seen.Add(form))
                 {
                     Action<Form> handler = next < handlers.Length ? handlers[next++] : f => failures.Add("unexpected dialog " + f.GetType().Name + ": " + Text(f));
                     form.BeginInvoke(new Action(() =>
