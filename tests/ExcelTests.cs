@@ -34,11 +34,6 @@ public class ExcelTests : HostTest
         Dialogs.Run(() => addIn.OnAction(new RibbonButton("save")), handlers);
     }
 
-    private static string Stored(JObject document, params string[] keys)
-    {
-        return string.Join("|", keys.Select(k => (string)document[k]));
-    }
-
     [Fact]
     public void NewWorkbookIsStoredAsXlsxAndPdfAndReopenedFromTheStore()
     {

@@ -49,7 +49,7 @@ public class PowerPointTests : HostTest
             Get<CheckBox>(form, "cbxPdf").Checked = true;
             Click(form, "btnSave_Click");
         });
-        Assert.Equal(new[] { "Offre.pdf|Technique\\Présentations\\|PRES", "Offre.pptx|Technique\\Présentations\\|PRES" }, Store.Documents.Select(d => d["filename"] + "|" + d["id_folder"] + "|" + d["idtecode"]));
+        Assert.Equal(new[] { "Offre.pdf|Technique\\Présentations\\|PRES", "Offre.pptx|Technique\\Présentations\\|PRES" }, Store.Documents.Select(d => Stored(d, "filename", "id_folder", "idtecode")));
         string uuid = (string)Store.Documents[1]["document_uuid"];
         Assert.Equal(uuid, Path.GetFileName(Path.GetDirectoryName(powerPoint.ActivePresentation.FullName)));
 
@@ -60,7 +60,7 @@ public class PowerPointTests : HostTest
             Click(form, "btnUpdateDoc_Click");
         });
         Assert.Equal(2, Store.Documents.Count);
-        Assert.Equal(uuid + "|2", Store.Documents[1]["document_uuid"] + "|" + Store.Documents[1]["version"]);
+        Assert.Equal(uuid + "|2", Stored(Store.Documents[1], "document_uuid", "version"));
     }
 
     [Fact]

@@ -125,6 +125,12 @@ public abstract class HostTest : IDisposable
         }
     }
 
+    /// <summary>Those fields of a stored document, joined by "|".</summary>
+    protected static string Stored(Newtonsoft.Json.Linq.JObject document, params string[] keys)
+    {
+        return string.Join("|", keys.Select(k => (string)document[k]));
+    }
+
     /// <summary>Sets the Comments property and custom ones given as name=value.</summary>
     protected static void SetProperties(object builtin, object custom, string comments, params string[] properties)
     {

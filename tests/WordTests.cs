@@ -26,7 +26,7 @@ public class WordTests : HostTest
         });
 
         Assert.Equal(new[] { "Facture-F2026-001.pdf", "Facture-F2026-001.docx" }, Store.Documents.Select(d => (string)d["filename"]));
-        Assert.All(Store.Documents, d => Assert.Equal("AFF002|Facture client|Administratif\\Factures\\|FACT", string.Join("|", new[] { "entity_id", "comment", "id_folder", "idtecode" }.Select(k => (string)d[k]))));
+        Assert.All(Store.Documents, d => Assert.Equal("AFF002|Facture client|Administratif\\Factures\\|FACT", Stored(d, "entity_id", "comment", "id_folder", "idtecode")));
         Assert.Equal((string)Store.Documents[1]["document_uuid"], Path.GetFileName(Path.GetDirectoryName(word.ActiveDocument.FullName)));
         Assert.Equal("Facture-F2026-001.docx", Path.GetFileName(word.ActiveDocument.FullName));
     }
