@@ -26,10 +26,10 @@ public class ConfigParserTests
         Assert.Equal("srv1", config.Databases[0].ServerName);
         Assert.Equal("base1", config.Databases[0].Database);
         Assert.True(config.Databases[0].IntegratedLogin);
-        // Only "1" turns integrated login on; a value holding '=' is skipped.
+        // Only "1" turns integrated login on; a value may hold '='.
         Assert.False(config.Databases[1].IntegratedLogin);
         Assert.Equal("jdoe", config.Databases[1].LogId);
-        Assert.Null(config.Databases[1].LogPass);
+        Assert.Equal("a=b", config.Databases[1].LogPass);
         // The keys under [Settings] belong to no section, and DataBase= names the default.
         Assert.Equal("srv2", config.Databases[1].ServerName);
         Assert.Same(config.Databases[1], config.DefaultDatabase);

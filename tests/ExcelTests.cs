@@ -107,7 +107,15 @@ public class ExcelTests : HostTest
             Assert.Equal("Courrier(1)", tree.Nodes[0].Nodes[0].Text);
             Assert.Equal("Calculs", tree.SelectedNode.Text);
 
+            // A folder picked after the code was typed stays chosen when the code field loses
+            // the focus to Save.
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            Get<Button>(form, "btnSaveDoc").Focus();
+            Call(form, "txtAffaire_LostFocus", form, EventArgs.Empty);
+            Assert.Equal("Courrier(1)", tree.SelectedNode.Text);
+
             // A contact's tree has no folder of that default code: its first root is selected.
+            Get<TextBox>(form, "txtAffaire").Focus();
             Get<ComboBox>(form, "ddlbEntity").Text = "contact";
             Get<TextBox>(form, "txtAffaire").Text = "cli002";
             Call(form, "txtAffaire_LostFocus", form, EventArgs.Empty);
@@ -161,13 +169,19 @@ public class ExcelTests : HostTest
     public void ServiceEntryIsRecalculatedAddedListedAndDeleted()
     {
         Registry.SetValue(ExcelKey, "isPrest", "True");
+        // The store's numbers have "." as decimal point whatever the user's culture.
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-BE");
         Open("Budget.xlsx", "affCode=AFF001");
         Save(form => Click(form, "btnSave_Click"), form =>
         {
             Assert.IsType<Prestation>(form);
             Assert.Equal(2, Get<ComboBox>(form, "ddlbClient").Items.Count);
             Assert.Equal("Dupont Marie", Get<Label>(form, "lblCoFull").Text);
-            Assert.Equal("JDU Jean Durand", Get<ComboBox>(form, "ddlbCollabo").Text);
+            // The staff list shows names; the member the store sends back is found by code.
+            ComboBox staff = Get<ComboBox>(form, "ddlbCollabo");
+            Assert.Equal("Jean Durand", staff.Text);
+            staff.SelectedIndex = 1;
+            Assert.Equal("Sophie Lenoir", staff.Text);
             Assert.Equal(2, Get<ComboBox>(form, "ddlbPrestMethodes").Items.Count);
             Assert.Equal("Budget 2027", Get<TextBox>(form, "txtComment").Text);
 
@@ -178,11 +192,12 @@ public class ExcelTests : HostTest
             Assert.Equal("Consultation", Get<Label>(form, "lblTarName").Text);
             Get<TextBox>(form, "txtNbrUnit").Text = "2";
             Call(form, "txtNbrUnit_TextChanged", form, EventArgs.Empty);
-            Assert.Equal(171.00m.ToString(), Get<TextBox>(form, "txtAmount").Text);
+            Assert.Equal("171.00", Get<TextBox>(form, "txtAmount").Text);
 
             Click(form, "btnAdd_Click");
             DataGridView grid = Get<DataGridView>(form, "dataGridPrest");
             Assert.Equal("P0001|AFF001|CLI001|CONS|2|171.00|Budget 2027", string.Join("|", new[] { 0, 1, 2, 5, 7, 8, 9 }.Select(c => grid.Rows[0].Cells[c].Value)));
+            Assert.Equal("SLE", (string)Store.Prestations[0]["colCode"]);
             Click(form, "btnDelete_Click");
             Assert.Empty(Store.Prestations);
             Assert.Equal(0, grid.Rows.Count);
@@ -193,13 +208,20 @@ public class ExcelTests : HostTest
             Get<TextBox>(form, "txtNbrUnit").Text = "0";
             Click(form, "btnAdd_Click");
             Assert.Empty(Store.Prestations);
+
+            // A failed tariff lookup or recalculation is reported and leaves the form usable.
+            Store.Stop();
+            tariff.Text = "depl";
+            Call(form, "txtPrest_LostFocus", form, EventArgs.Empty);
+            Assert.True(form.Enabled);
+            Call(form, "txtNbrUnit_TextChanged", form, EventArgs.Empty);
             form.Close();
         }, search =>
         {
             DataGridView grid = Get<DataGridView>(search, "dataGridSearch");
             grid.CurrentCell = grid.Rows[2].Cells[0];
             Click(search, "btnOk_Click");
-        }, Dialogs.Message("La saisie du nombre d'unités est obligatoire"));
+        }, Dialogs.Message("La saisie du nombre d'unités est obligatoire"), Dialogs.Message(Refused), Dialogs.Message(Refused));
     }
 
     [Fact]

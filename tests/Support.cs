@@ -35,9 +35,12 @@ public abstract class HostTest : IDisposable
     protected const string ExcelKey = "HKEY_CURRENT_USER\\Software\\Top System\\GED";
     protected const string WordKey = "HKEY_CURRENT_USER\\Software\\Sample Vendor\\GED";
     protected const string Token = "test-token";
+    /// <summary>What Mono's WebClient says when the store is not listening.</summary>
+    protected const string Refused = "Error: ConnectFailure (Connection refused)";
     protected readonly GedServer.GedServer Store;
     protected readonly string Url;
     protected readonly string Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GedTests", Guid.NewGuid().ToString())).FullName;
+    private readonly System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
 
     protected HostTest()
     {
@@ -59,6 +62,7 @@ public abstract class HostTest : IDisposable
     {
         Store.Stop();
         ClearSettings();
+        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
     }
 
     private static void ClearSettings()

@@ -88,8 +88,8 @@ namespace BeldaTor
                 }
                 else if (currentDatabase != null)
                 {
-                    // A value containing '=' yields more than two parts and is ignored entirely.
-                    string[] keyValue = line.Split('=');
+                    // Split at the first '=' only, so a value may itself contain '='.
+                    string[] keyValue = line.Split(new[] { '=' }, 2);
                     if (keyValue.Length == 2)
                     {
                         switch (keyValue[0].Trim().ToLower())

@@ -100,63 +100,71 @@ namespace BeldaTor
             nameValueCollection.Add("preMemo", txtComment.Text);
             nameValueCollection.Add("preToBill", cbxFact.Checked ? "Y" : "N");
 
-            using (WebClient webClient = new WebClient())
+            // A failed request or answer is shown here instead of escaping the handler that called
+            // this, so the form stays usable and the caller goes on.
+            try
             {
-                webClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
-                webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-
-                byte[] response =
-                    webClient.UploadValues(Globals.ThisAddIn.smacUrl + "api/miridor/formExecPres", "POST", nameValueCollection);
-                string responseInString = System.Text.Encoding.UTF8.GetString(response);
-                prest = JsonConvert.DeserializeObject<Prest>(responseInString);
-
-                // Lookup client and keep the index
-                ddlbClient.SelectedIndex = ddlbClient.FindString(prest.co_code.Trim());
-                lblCoFull.Text = prest.co_Full;
-
-                ddlbCollabo.SelectedIndex = ddlbCollabo.FindString(prest.col_Code.Trim());
-                dtpDate.Value = Convert.ToDateTime(prest.pre_Date.Trim());
-
-                //Tarif
-                txtPrest.Text = prest.tar_Code.Trim();
-                lblTarName.Text = prest.tar_Name;
-
-                //Lookup Method tarif
-                foreach (var methodTarif in ddlbPrestMethodes.Items.Cast<MethodTarif>())
+                using (WebClient webClient = new WebClient())
                 {
-                    if (methodTarif.dd_code.Trim() == prest.pre_Method_Tarif.Trim())
+                    webClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
+                    webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
+
+                    byte[] response =
+                        webClient.UploadValues(Globals.ThisAddIn.smacUrl + "api/miridor/formExecPres", "POST", nameValueCollection);
+                    string responseInString = System.Text.Encoding.UTF8.GetString(response);
+                    prest = JsonConvert.DeserializeObject<Prest>(responseInString);
+
+                    // Lookup client and keep the index
+                    ddlbClient.SelectedIndex = ddlbClient.FindStringExact(prest.co_code.Trim());
+                    lblCoFull.Text = prest.co_Full;
+
+                    ddlbCollabo.SelectedIndex = ddlbCollabo.Items.Cast<Collabo>().ToList().FindIndex(collabo => collabo.col_code.Trim() == prest.col_Code.Trim());
+                    dtpDate.Value = Convert.ToDateTime(prest.pre_Date.Trim());
+
+                    //Tarif
+                    txtPrest.Text = prest.tar_Code.Trim();
+                    lblTarName.Text = prest.tar_Name;
+
+                    //Lookup Method tarif
+                    foreach (var methodTarif in ddlbPrestMethodes.Items.Cast<MethodTarif>())
                     {
-                        ddlbPrestMethodes.SelectedItem = methodTarif;
-                        break;
+                        if (methodTarif.dd_code.Trim() == prest.pre_Method_Tarif.Trim())
+                        {
+                            ddlbPrestMethodes.SelectedItem = methodTarif;
+                            break;
+                        }
                     }
+
+                    // tar type
+                    lblTarType.Text = prest.tar_Unit != null ? prest.tar_Unit.Trim() : "";
+                    lblTarType.Visible = true;
+                    // The method list is editable only when the server sends the lock flag as "0". A
+                    // null flag keeps it disabled.
+                    ddlbPrestMethodes.Enabled =
+                        prest.pre_Method_Tarif_Lock != null && prest.pre_Method_Tarif_Lock.Trim() == "0";
+
+
+
+                    txtNumTarif.Text = prest.pre_Tarif;
+                    cbxUrgent.Checked = prest.pre_Urgent == "Y" ? true : false;
+                    // The server sends quantity and amount with "." as the decimal point, and they are
+                    // shown and sent back with it whatever the current culture. A null or non-numeric
+                    // value throws here.
+                    txtNbrUnit.Text = decimal
+                        .Parse(prest.pre_Qty,
+                            new System.Globalization.NumberFormatInfo {NumberDecimalSeparator = "."}).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    txtAmount.Text = decimal
+                        .Parse(prest.pre_Amount,
+                            new System.Globalization.NumberFormatInfo {NumberDecimalSeparator = "."}).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    cbxFact.Checked = prest.pre_to_Bill == "Y" ? true : false;
+
+
+
                 }
-
-                // tar type
-                lblTarType.Text = prest.tar_Unit != null ? prest.tar_Unit.Trim() : "";
-                lblTarType.Visible = true;
-                // The method list is editable only when the server sends the lock flag as "0". A
-                // null flag keeps it disabled.
-                ddlbPrestMethodes.Enabled =
-                    prest.pre_Method_Tarif_Lock != null && prest.pre_Method_Tarif_Lock.Trim() == "0";
-                
-
-
-                txtNumTarif.Text = prest.pre_Tarif;
-                cbxUrgent.Checked = prest.pre_Urgent == "Y" ? true : false;
-                // The server sends quantity and amount with "." as the decimal point. Parsing with
-                // that separator and then calling ToString() shows them in the current culture,
-                // e.g. "2.50" becomes "2,50" under a French culture. A null or non-numeric value
-                // throws here.
-                txtNbrUnit.Text = decimal
-                    .Parse(prest.pre_Qty,
-                        new System.Globalization.NumberFormatInfo {NumberDecimalSeparator = "."}).ToString();
-                txtAmount.Text = decimal
-                    .Parse(prest.pre_Amount,
-                        new System.Globalization.NumberFormatInfo {NumberDecimalSeparator = "."}).ToString();
-                cbxFact.Checked = prest.pre_to_Bill == "Y" ? true : false;
-
-
-                
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
             }
         }
 
@@ -166,7 +174,7 @@ namespace BeldaTor
         private void getClients()
         {
             // Refills the client list from scratch for the current case. Each item's key and
-            // display text are the trimmed client code, which is what FindString in execFormPrest
+            // display text are the trimmed client code, which is what FindStringExact in execFormPrest
             // matches.
             using (WebClient webClient = new WebClient())
             {
@@ -246,7 +254,7 @@ namespace BeldaTor
         {
             if (firstLoad == false)
             {
-                if (prest.co_code.Trim() != ((dynamic)ddlbClient.SelectedItem).key.Trim())
+                if (ddlbClient.SelectedItem != null && prest.co_code.Trim() != ((dynamic)ddlbClient.SelectedItem).key.Trim())
                 {
                     execFormPrest("co_Code");
                 }
@@ -258,7 +266,7 @@ namespace BeldaTor
             if (firstLoad == false)
             {
 
-                if (prest.col_Code.Trim() != ((dynamic)ddlbCollabo.SelectedItem).col_code.Trim())
+                if (ddlbCollabo.SelectedItem != null && prest.col_Code.Trim() != ((dynamic)ddlbCollabo.SelectedItem).col_code.Trim())
                 {
                     execFormPrest("col_Code");
 
@@ -331,7 +339,7 @@ namespace BeldaTor
         {
             if (firstLoad == false)
             {
-                execFormPrest("pre_Urgent");
+                execFormPrest("pre_to_Bill");
             }
         }
 
@@ -545,73 +553,81 @@ namespace BeldaTor
                     Globals.ThisAddIn.openEntite = "tarif";
                     Globals.ThisAddIn.searchTxt = txtPrest.Text;
                     // The form is disabled while a dialog or request is open, so no other control
-                    // changes the entry meanwhile. It is re-enabled at the end of this block.
+                    // changes the entry meanwhile. It is re-enabled at the end of this block, also
+                    // when a request fails.
                     this.Enabled = false;
                     
-                    // An empty code goes straight to the search dialog. A code the server does not
-                    // know also falls back to the dialog.
-                    if (String.IsNullOrEmpty(txtPrest.Text))
+                    try
                     {
-                        Search searchForm = new Search();
-                        DialogResult dialogResult = searchForm.ShowDialog();
-                        if (dialogResult == DialogResult.OK)
+                        // An empty code goes straight to the search dialog. A code the server does
+                        // not know also falls back to the dialog.
+                        if (String.IsNullOrEmpty(txtPrest.Text))
                         {
-                            txtPrest.Text = searchForm.code;
-                            lblTarName.Text = searchForm.name;
-                            if (firstLoad == false)
+                            Search searchForm = new Search();
+                            DialogResult dialogResult = searchForm.ShowDialog();
+                            if (dialogResult == DialogResult.OK)
                             {
-                                if (prest.tar_Code.Trim() != txtPrest.Text.Trim()) 
+                                txtPrest.Text = searchForm.code;
+                                lblTarName.Text = searchForm.name;
+                                if (firstLoad == false)
                                 {
-                                    execFormPrest("tar_Code");
+                                    if (prest.tar_Code.Trim() != txtPrest.Text.Trim()) 
+                                    {
+                                        execFormPrest("tar_Code");
+                                    }
+                                }
+                                lblTarName.Text = searchForm.name;
+                            }
+                        }
+                        else
+                        {
+                            using (WebClient webClient = new WebClient())
+                            {
+                                webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
+                                byte[] response =
+                                    webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/tarif/" +
+                                                           txtPrest.Text);
+                                string responseInString = System.Text.Encoding.UTF8.GetString(response);
+                                var tarifs = JsonConvert.DeserializeObject<List<Tarif>>(responseInString);
+                                if (tarifs.Count > 0)
+                                {
+                                    // Only the first match is used. The box is overwritten with the
+                                    // server's exact code.
+                                    txtPrest.Text = tarifs[0].tar_code;
+                                    lblTarName.Text = tarifs[0].tar_name;
+                                    // The server is called only when the tariff really changed.
+                                    if (prest.tar_Code.Trim() != txtPrest.Text.Trim()) 
+                                    {
+                                        execFormPrest("tar_Code");
+                                    }
+                                    // Set again after execFormPrest, which replaces the label with
+                                    // prest.tar_Name.
+                                    lblTarName.Text = tarifs[0].tar_name;
+                                }
+                                else
+                                {
+                                    Search searchForm = new Search();
+                                    DialogResult dialogResult = searchForm.ShowDialog();
+                                    if (dialogResult == DialogResult.OK)
+                                    {
+                                        txtPrest.Text = searchForm.code;
+                                        lblTarName.Text = searchForm.name;
+                                        if (firstLoad == false)
+                                        {
+                                            if (prest.tar_Code.Trim() != txtPrest.Text.Trim()) 
+                                            {
+                                                execFormPrest("tar_Code");
+                                            }
+                                        }
+                                        lblTarName.Text = searchForm.name;
+                                    }
                                 }
                             }
-                            lblTarName.Text = searchForm.name;
                         }
                     }
-                    else
+                    catch (Exception exception)
                     {
-                        using (WebClient webClient = new WebClient())
-                        {
-                            webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-                            byte[] response =
-                                webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/tarif/" +
-                                                       txtPrest.Text);
-                            string responseInString = System.Text.Encoding.UTF8.GetString(response);
-                            var tarifs = JsonConvert.DeserializeObject<List<Tarif>>(responseInString);
-                            if (tarifs.Count > 0)
-                            {
-                                // Only the first match is used. The box is overwritten with the
-                                // server's exact code.
-                                txtPrest.Text = tarifs[0].tar_code;
-                                lblTarName.Text = tarifs[0].tar_name;
-                                // The server is called only when the tariff really changed.
-                                if (prest.tar_Code.Trim() != txtPrest.Text.Trim()) 
-                                {
-                                    execFormPrest("tar_Code");
-                                }
-                                // Set again after execFormPrest, which replaces the label with
-                                // prest.tar_Name.
-                                lblTarName.Text = tarifs[0].tar_name;
-                            }
-                            else
-                            {
-                                Search searchForm = new Search();
-                                DialogResult dialogResult = searchForm.ShowDialog();
-                                if (dialogResult == DialogResult.OK)
-                                {
-                                    txtPrest.Text = searchForm.code;
-                                    lblTarName.Text = searchForm.name;
-                                    if (firstLoad == false)
-                                    {
-                                        if (prest.tar_Code.Trim() != txtPrest.Text.Trim()) 
-                                        {
-                                            execFormPrest("tar_Code");
-                                        }
-                                    }
-                                    lblTarName.Text = searchForm.name;
-                                }
-                            }
-                        }
+                        MessageBox.Show(exception.Message);
                     }
 
                     this.Enabled = true;

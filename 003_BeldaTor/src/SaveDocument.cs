@@ -471,6 +471,7 @@ namespace BeldaTor
 
                 // Write out the trailing boundary
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
+                requestStream.Close();
                 // The response body is returned as the raw string, and the callers parse it as
                 // JSON.
                 // Disposed so that the connection is freed for the next request.
@@ -637,86 +638,94 @@ namespace BeldaTor
 
         /// <summary>
         /// Resolves the typed code when focus leaves the field. Moving to Cancel, Save or the
-        /// search button skips this, so those actions are not interrupted by a dialog. An empty
-        /// field or an unknown code opens the search form. A known code is normalised to the
-        /// server's value. The tree is reloaded whenever a code results.
+        /// search button skips this and the tree reload, so those actions are not interrupted by a
+        /// dialog and keep the chosen folder. An empty field or an unknown code opens the search
+        /// form. A known code is normalised to the server's value. The tree is reloaded whenever a
+        /// code results. A failed request is shown in a message.
         /// </summary>
         private void txtAffaire_LostFocus(object sender, EventArgs e)
         {
             if (!btnCancel.ContainsFocus && !btnSaveDoc.ContainsFocus && !btnImageSeach.ContainsFocus)
             {
-                if (String.IsNullOrEmpty(txtAffaire.Text.Trim()))
+                try
                 {
-                    Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                    // The dialog is disabled while the modal search runs. It is enabled again
-                    // afterwards whatever the search result was.
-                    this.Enabled = false;
-                    Search searchForm = new Search();
-                    DialogResult res = searchForm.ShowDialog();
-                    if (res == DialogResult.OK)
+                    if (String.IsNullOrEmpty(txtAffaire.Text.Trim()))
                     {
-                        txtAffaire.Text = searchForm.code;
-                        lblAffName.Text = searchForm.name;
-                        Globals.ThisAddIn.aff_code = txtAffaire.Text;
-                        lblAffName.Visible = true;
-                    }
-                    this.Enabled = true;
-                }
-                else
-                {
-                    var searchUrl = Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text;
-                    if (ddlbEntity.Text.Trim() == "contact")
-                    {
-                        searchUrl = Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + txtAffaire.Text;
-                    }
-                    using (WebClient client = new WebClient())
-                    {
-                        client.Headers.Add("x-token", Globals.ThisAddIn.token);
-                        var data = client.DownloadData(searchUrl);
-                        var datastring = System.Text.Encoding.UTF8.GetString(data);
-                        JArray o = JArray.Parse(datastring);
-                        if (o.Count > 0)
+                        Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                        // The dialog is disabled while the modal search runs. It is enabled again
+                        // afterwards whatever the search result was.
+                        this.Enabled = false;
+                        Search searchForm = new Search();
+                        DialogResult res = searchForm.ShowDialog();
+                        if (res == DialogResult.OK)
                         {
-                            JObject rec = (JObject)o[0];
-                            if (ddlbEntity.Text.Trim() == "affaire")
-                            {
-                                txtAffaire.Text = rec.GetValue("aff_code").ToString();
-                                lblAffName.Text = rec.GetValue("aff_name").ToString();
-                            }
-                            else
-                            {
-                                txtAffaire.Text = rec.GetValue("co_code").ToString();
-                                lblAffName.Text = rec.GetValue("co_last_name").ToString() +" "+ rec.GetValue("co_first_name").ToString();
-                            }
+                            txtAffaire.Text = searchForm.code;
+                            lblAffName.Text = searchForm.name;
                             Globals.ThisAddIn.aff_code = txtAffaire.Text;
                             lblAffName.Visible = true;
                         }
-                        else
+                        this.Enabled = true;
+                    }
+                    else
+                    {
+                        var searchUrl = Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text;
+                        if (ddlbEntity.Text.Trim() == "contact")
                         {
-                            Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                            this.Enabled = false;
-                            Search searchForm = new Search();
-                            DialogResult res = searchForm.ShowDialog();
-                            if (res == DialogResult.OK)
+                            searchUrl = Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + txtAffaire.Text;
+                        }
+                        using (WebClient client = new WebClient())
+                        {
+                            client.Headers.Add("x-token", Globals.ThisAddIn.token);
+                            var data = client.DownloadData(searchUrl);
+                            var datastring = System.Text.Encoding.UTF8.GetString(data);
+                            JArray o = JArray.Parse(datastring);
+                            if (o.Count > 0)
                             {
-                                txtAffaire.Text = searchForm.code;
-                                lblAffName.Text = searchForm.name;
+                                JObject rec = (JObject)o[0];
+                                if (ddlbEntity.Text.Trim() == "affaire")
+                                {
+                                    txtAffaire.Text = rec.GetValue("aff_code").ToString();
+                                    lblAffName.Text = rec.GetValue("aff_name").ToString();
+                                }
+                                else
+                                {
+                                    txtAffaire.Text = rec.GetValue("co_code").ToString();
+                                    lblAffName.Text = rec.GetValue("co_last_name").ToString() +" "+ rec.GetValue("co_first_name").ToString();
+                                }
                                 Globals.ThisAddIn.aff_code = txtAffaire.Text;
                                 lblAffName.Visible = true;
                             }
-                            this.Enabled = true;
+                            else
+                            {
+                                Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                                this.Enabled = false;
+                                Search searchForm = new Search();
+                                DialogResult res = searchForm.ShowDialog();
+                                if (res == DialogResult.OK)
+                                {
+                                    txtAffaire.Text = searchForm.code;
+                                    lblAffName.Text = searchForm.name;
+                                    Globals.ThisAddIn.aff_code = txtAffaire.Text;
+                                    lblAffName.Visible = true;
+                                }
+                                this.Enabled = true;
+                            }
                         }
                     }
+                    if (!String.IsNullOrEmpty(txtAffaire.Text))
+                    {
+                        string typeIntradoc = "AFF";
+                        if (Globals.ThisAddIn.openEntite == "contact")
+                        {
+                            typeIntradoc = "CO";
+                        }
+                        GetIntradocTree(txtAffaire.Text.Trim(), typeIntradoc);
+                    }
                 }
-            }
-            if (!String.IsNullOrEmpty(txtAffaire.Text))
-            {
-                string typeIntradoc = "AFF";
-                if (Globals.ThisAddIn.openEntite == "contact")
+                catch (Exception ex)
                 {
-                    typeIntradoc = "CO";
+                    MessageBox.Show(ex.Message);
                 }
-                GetIntradocTree(txtAffaire.Text.Trim(), typeIntradoc);
             }
         }
 

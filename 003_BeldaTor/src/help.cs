@@ -15,16 +15,17 @@ namespace BeldaTor
         public Help(string helppage)
         {
 
+            // One reading of the clock, so the timestamp and the page digits are of one instant.
+            DateTime date = DateTime.Now;
             var date0 = new DateTime(1970, 1, 1);
-            var now = DateTime.Today - date0;
+            var now = date.Date - date0;
             // Whole days since 1970 despite the name.
             int millisSinceEpoch = (int)now.TotalDays;
             // Seconds since 1970 from local time minus one hour, times 23; e.g. 1000 s gives
             // 23000.
-            long timestamp = (millisSinceEpoch * 24 * 3600 + DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second - 3600) * 23L;
+            long timestamp = (millisSinceEpoch * 24 * 3600 + date.Hour * 3600 + date.Minute * 60 + date.Second - 3600) * 23L;
             guid = timestamp.ToString();
             page = helppage;
-            DateTime date = DateTime.Now;
             int s = date.Second;
             int min = date.Minute;
             int h = date.Hour;

@@ -351,11 +351,11 @@ namespace GedServer
             };
         }
 
-        /// <summary>A number with "." or "," as decimal point; empty or unreadable is 0.</summary>
+        /// <summary>A number with "." as decimal point; empty or unreadable is 0.</summary>
         private static decimal Number(string text)
         {
             decimal value;
-            return decimal.TryParse((text ?? "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0;
+            return decimal.TryParse(text ?? "", NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0;
         }
     }
 }
