@@ -32,6 +32,34 @@ public class WordTests : HostTest
     }
 
     [Fact]
+    public void PdfAloneLeavesTheDocumentOpenAndAFailedUploadKeepsTheDialog()
+    {
+        Word.Application word = new Word.Application();
+        string path = NewFile("Lettre.docx");
+        Word.Document document = word.Documents.Open(path);
+        SetProperties(document.BuiltInDocumentProperties, document.CustomDocumentProperties, "Lettre", "affCode=AFF001");
+        ThisAddIn addIn = Start<ThisAddIn>(word);
+        Dialogs.Run(() => addIn.OnAction(new RibbonButton("save")), form =>
+        {
+            Get<CheckBox>(form, "cbxPdf").Checked = true;
+            Get<CheckBox>(form, "cbxDoc").Checked = false;
+            Click(form, "btnSave_Click");
+        });
+        Assert.EndsWith(".pdf", (string)Assert.Single(Store.Documents)["filename"]);
+        Assert.Equal(path, word.ActiveDocument.FullName);
+
+        // The store is gone by the time Save is pressed: the failure is shown, the dialog stays.
+        Dialogs.Run(() => addIn.OnAction(new RibbonButton("save")), form =>
+        {
+            Store.Stop();
+            Click(form, "btnSave_Click");
+            Assert.True(form.Visible);
+            Assert.True(Get<Button>(form, "btnSaveDoc").Enabled);
+            form.Close();
+        }, Dialogs.Message(Refused));
+    }
+
+    [Fact]
     public void SaveIsRefusedWhenAFieldIsEmptyOrTheNameForbidden()
     {
         Word.Application word = new Word.Application();

@@ -410,6 +410,7 @@ namespace DravaRio
 
                 // Write out the trailing boundary
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
+                requestStream.Close();
                 // Disposed so that the connection is freed for the next request.
                 using (WebResponse responce = webrequest.GetResponse())
                 {
@@ -442,84 +443,91 @@ namespace DravaRio
             // Cancel, Save, Update or Search does not first open a search or fire a request.
             if (!this.btnCancel.ContainsFocus && !this.btnSaveDoc.ContainsFocus && !this.btnImageSeach.ContainsFocus && !this.btnUpdateDoc.ContainsFocus)
             {              
-                // An empty code opens the search dialog directly instead of querying the server.
-                if (string.IsNullOrEmpty(txtAffaire.Text.Trim()))
+                try
                 {
-                    Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                    // The form is disabled while the modal search is open and enabled again
-                    // afterwards, whatever the result.
-                    this.Enabled = false;
-                    Search s = new Search();
-                    DialogResult dr = s.ShowDialog();
-                    if (dr == DialogResult.OK)
+                    // An empty code opens the search dialog directly instead of querying the server.
+                    if (string.IsNullOrEmpty(txtAffaire.Text.Trim()))
                     {
-                        txtAffaire.Text = s.code;
-                        lblAffName.Text = s.name;
-                        Globals.ThisAddIn.aff_code = txtAffaire.Text;
-                        lblAffName.Visible = true;                       
-                    }
-                    this.Enabled = true;
-                }
-                else
-                {
-                    string url = Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text;
-                    if (ddlbEntity.Text.Trim() == "contact")
-                    {
-                        url = Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + txtAffaire.Text;
-                    }
-                    using (WebClient webClient = new WebClient())
-                    {
-                        webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-                        byte[] resultb = webClient.DownloadData(url);
-                        var result = Encoding.UTF8.GetString(resultb);
-
-                        JArray jsonFolderArray = JArray.Parse(result);
-                        // An empty result means the typed code matched nothing. The search dialog
-                        // is then opened, prefilled with that text through searchTxt.
-                        if (jsonFolderArray.Count > 0)
+                        Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                        // The form is disabled while the modal search is open and enabled again
+                        // afterwards, whatever the result.
+                        this.Enabled = false;
+                        Search s = new Search();
+                        DialogResult dr = s.ShowDialog();
+                        if (dr == DialogResult.OK)
                         {
-                            JObject folderitem = (JObject)jsonFolderArray[0];
-                            if (ddlbEntity.Text.Trim() == "affaire")
-                            {
-                                txtAffaire.Text = folderitem.GetValue("aff_code").ToString();
-                                lblAffName.Text = folderitem.GetValue("aff_name").ToString();
-                            }
-                            else
-                            {
-                                txtAffaire.Text = folderitem.GetValue("co_code").ToString();
-                                lblAffName.Text = folderitem.GetValue("co_last_name").ToString() + ' ' + folderitem.GetValue("co_first_name").ToString();
-                            }
+                            txtAffaire.Text = s.code;
+                            lblAffName.Text = s.name;
                             Globals.ThisAddIn.aff_code = txtAffaire.Text;
                             lblAffName.Visible = true;
                         }
-                        else
+                        this.Enabled = true;
+                    }
+                    else
+                    {
+                        string url = Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text;
+                        if (ddlbEntity.Text.Trim() == "contact")
                         {
-                            Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                            this.Enabled = false;
-                            Search s = new Search();
-                            DialogResult dr = s.ShowDialog();
-                            if (dr == DialogResult.OK)
+                            url = Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + txtAffaire.Text;
+                        }
+                        using (WebClient webClient = new WebClient())
+                        {
+                            webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
+                            byte[] resultb = webClient.DownloadData(url);
+                            var result = Encoding.UTF8.GetString(resultb);
+
+                            JArray jsonFolderArray = JArray.Parse(result);
+                            // An empty result means the typed code matched nothing. The search dialog
+                            // is then opened, prefilled with that text through searchTxt.
+                            if (jsonFolderArray.Count > 0)
                             {
-                                txtAffaire.Text = s.code;
-                                lblAffName.Text = s.name;
+                                JObject folderitem = (JObject)jsonFolderArray[0];
+                                if (ddlbEntity.Text.Trim() == "affaire")
+                                {
+                                    txtAffaire.Text = folderitem.GetValue("aff_code").ToString();
+                                    lblAffName.Text = folderitem.GetValue("aff_name").ToString();
+                                }
+                                else
+                                {
+                                    txtAffaire.Text = folderitem.GetValue("co_code").ToString();
+                                    lblAffName.Text = folderitem.GetValue("co_last_name").ToString() + ' ' + folderitem.GetValue("co_first_name").ToString();
+                                }
                                 Globals.ThisAddIn.aff_code = txtAffaire.Text;
                                 lblAffName.Visible = true;
                             }
-                            this.Enabled = true;
+                            else
+                            {
+                                Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                                this.Enabled = false;
+                                Search s = new Search();
+                                DialogResult dr = s.ShowDialog();
+                                if (dr == DialogResult.OK)
+                                {
+                                    txtAffaire.Text = s.code;
+                                    lblAffName.Text = s.name;
+                                    Globals.ThisAddIn.aff_code = txtAffaire.Text;
+                                    lblAffName.Visible = true;
+                                }
+                                this.Enabled = true;
 
+                            }
                         }
-                    }                        
-                }
-                
-                if (!string.IsNullOrEmpty(txtAffaire.Text))
-                {
-                    //*** get intradoc tree
-                    string type = "AFF";
-                    if (Globals.ThisAddIn.openEntite == "contact")
-                    {
-                        type = "CO";
                     }
-                    GetIntradocTree(txtAffaire.Text.Trim(), type);
+
+                    if (!string.IsNullOrEmpty(txtAffaire.Text))
+                    {
+                        //*** get intradoc tree
+                        string type = "AFF";
+                        if (Globals.ThisAddIn.openEntite == "contact")
+                        {
+                            type = "CO";
+                        }
+                        GetIntradocTree(txtAffaire.Text.Trim(), type);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
                 }
             }
 
@@ -768,6 +776,8 @@ namespace DravaRio
             }
             catch (Exception)
             {
+                // The caller reports the failure and keeps the dialog open.
+                throw;
             }
         }
 
@@ -885,9 +895,10 @@ namespace DravaRio
         {
             try
             {
-                // The document is reopened only when saveDocBeforeClose is not set, which matches
-                // the condition under which HandlePostUploadActions sets docUrl.
-                if (!Globals.ThisAddIn.saveDocBeforeClose)
+                // The document is reopened only when its Word copy was uploaded and
+                // saveDocBeforeClose is not set, which matches the condition under which
+                // HandlePostUploadActions sets docUrl. A PDF alone leaves the document open.
+                if (!Globals.ThisAddIn.saveDocBeforeClose && cbxDoc.Checked)
                 {
                     if (FileExistsInNetworkFolder(docUrl))
                     {
