@@ -35,8 +35,24 @@ public class PowerPointTests : HostTest
             Assert.Equal("AFF001", addIn.aff_code);
             // The user's default PowerPoint folder is selected in the reloaded tree.
             Assert.Equal("PRES", Get<TreeView>(form, "intradocTree").SelectedNode.Name);
+
+            // With the store gone, leaving the code reports the failure.
+            Store.Stop();
+            Call(form, "txtAffaire_LostFocus", form, System.EventArgs.Empty);
             form.Close();
-        });
+        }, Dialogs.Message(Refused));
+    }
+
+    [Fact]
+    public void OpenReportsAnUnreachableStoreWhenTheCodeIsLeft()
+    {
+        Dialogs.Run(() => addIn.OnAction(new RibbonButton("open")), form =>
+        {
+            Store.Stop();
+            Get<TextBox>(form, "txtAffaire").Text = "aff001";
+            Call(form, "txtAffaire_LostFocus", form, System.EventArgs.Empty);
+            form.Close();
+        }, Dialogs.Message(Refused));
     }
 
     [Fact]

@@ -266,7 +266,8 @@ namespace PrileLix
 
         /// <summary>
         /// Runs when focus leaves the reference box. It resolves the typed code against the server,
-        /// or opens the Search dialog when the box is empty or the code matches nothing.
+        /// or opens the Search dialog when the box is empty or the code matches nothing. A failed
+        /// request is shown in a message.
         /// </summary>
         private void txtAffaire_LostFocus(object sender, EventArgs e)
         {
@@ -274,64 +275,71 @@ namespace PrileLix
             //Si pas de bouton activé
             if (!btnCancel.ContainsFocus && !btnOpen.ContainsFocus && !btnImageSeach.ContainsFocus && !dataGridView1.ContainsFocus)
             {
-                if (string.IsNullOrEmpty(txtAffaire.Text.Trim()))
+                try
                 {
-                    // An empty reference opens the Search dialog with no prefilled text.
-                    Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                    // The form is disabled while the Search dialog is modal, so its controls
-                    // cannot raise events meanwhile.
-                    this.Enabled = false;
-                    Search ctForm = new Search();
-                    var ctResult = ctForm.ShowDialog();
-                    if (ctResult == DialogResult.OK)
+                    if (string.IsNullOrEmpty(txtAffaire.Text.Trim()))
                     {
-                        txtAffaire.Text = ctForm.code;
-                    }
-                    this.Enabled = true;
-                }
-                else
-                {
-                    using (WebClient webClient = new WebClient())
-                    {
-                        //Declaration de Header WebClient
-                        webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-
-                        //Resultat json
-                        byte[] page = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text); ;
-                        String plaintText = System.Text.Encoding.UTF8.GetString(page);
-
-                        //transforme le resultat Json en liste d'affaires
-                        List<Affaire> affaires = JsonConvert.DeserializeObject<List<Affaire>>(plaintText);
-
-                        // Only the first match is used; its aff_code replaces what was typed.
-                        if (affaires.Count > 0)
+                        // An empty reference opens the Search dialog with no prefilled text.
+                        Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                        // The form is disabled while the Search dialog is modal, so its controls
+                        // cannot raise events meanwhile.
+                        this.Enabled = false;
+                        Search ctForm = new Search();
+                        var ctResult = ctForm.ShowDialog();
+                        if (ctResult == DialogResult.OK)
                         {
-                            txtAffaire.Text = affaires[0].aff_code;
+                            txtAffaire.Text = ctForm.code;
                         }
-                        else
+                        this.Enabled = true;
+                    }
+                    else
+                    {
+                        using (WebClient webClient = new WebClient())
                         {
-                            // With no match, the typed text is handed to the Search dialog as its
-                            // starting query.
-                            Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                            this.Enabled = false;
-                            Search ctForm = new Search();
-                            var ctResult = ctForm.ShowDialog();
-                            if (ctResult == DialogResult.OK)
+                            //Declaration de Header WebClient
+                            webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
+
+                            //Resultat json
+                            byte[] page = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text); ;
+                            String plaintText = System.Text.Encoding.UTF8.GetString(page);
+
+                            //transforme le resultat Json en liste d'affaires
+                            List<Affaire> affaires = JsonConvert.DeserializeObject<List<Affaire>>(plaintText);
+
+                            // Only the first match is used; its aff_code replaces what was typed.
+                            if (affaires.Count > 0)
                             {
-                                txtAffaire.Text = ctForm.code;
+                                txtAffaire.Text = affaires[0].aff_code;
                             }
-                            this.Enabled = true;
+                            else
+                            {
+                                // With no match, the typed text is handed to the Search dialog as its
+                                // starting query.
+                                Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                                this.Enabled = false;
+                                Search ctForm = new Search();
+                                var ctResult = ctForm.ShowDialog();
+                                if (ctResult == DialogResult.OK)
+                                {
+                                    txtAffaire.Text = ctForm.code;
+                                }
+                                this.Enabled = true;
+                            }
+
+
+
                         }
-
-
 
                     }
 
+                    // The document search runs after the reference has been resolved or chosen, so it
+                    // uses the final value.
+                    GetRESTData(Globals.ThisAddIn.smacUrl + "api/document/search");
                 }
-
-                // The document search runs after the reference has been resolved or chosen, so it
-                // uses the final value.
-                GetRESTData(Globals.ThisAddIn.smacUrl + "api/document/search");
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }           
             
         }

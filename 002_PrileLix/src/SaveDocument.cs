@@ -584,6 +584,7 @@ namespace PrileLix
 
                 // Write out the trailing boundary
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
+                requestStream.Close();
                 // Disposed so that the connection is freed for the next request.
                 using (WebResponse responce = webrequest.GetResponse())
                 {
@@ -619,106 +620,113 @@ namespace PrileLix
 
         /// <summary>
         /// Runs when the code field loses focus, except when focus moved to one of the buttons, so
-        /// clicking them does not trigger a lookup. An empty code opens the search form; a code
-        /// with no match also opens it, seeded with the typed text.
+        /// clicking them does not trigger a lookup or reset the chosen folder. An empty code opens
+        /// the search form; a code with no match also opens it, seeded with the typed text. A
+        /// failed request is shown in a message.
         /// </summary>
         private void txtAffaire_LostFocus(object sender, EventArgs e)
         {
             if (!btnCancel.ContainsFocus && !btnSaveDoc.ContainsFocus && !btnImageSeach.ContainsFocus && !btnUpdateDoc.ContainsFocus)
             {
-                if (string.IsNullOrEmpty(txtAffaire.Text.Trim()))
+                try
                 {
-                    Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                    // The form is disabled while the modal search is shown and enabled again
-                    // whatever the result.
-                    this.Enabled = false;
-                    Search searchForm = new Search();
-                    DialogResult clientIsSelected = searchForm.ShowDialog();
-
-                    if (clientIsSelected == DialogResult.OK)
+                    if (string.IsNullOrEmpty(txtAffaire.Text.Trim()))
                     {
-                        txtAffaire.Text = searchForm.code;
-                        lblAffName.Text = searchForm.name;
-                        Globals.ThisAddIn.aff_code = txtAffaire.Text;
-                        lblAffName.Visible = true;
-                    }
-                    this.Enabled = true;
-                }
-                else
-                {
-                    string baseUrl = Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text;
-                    if (ddlbEntity.Text.Trim() == "contact")
-                    {
-                        baseUrl = Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + txtAffaire.Text;
-                    }
+                        Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                        // The form is disabled while the modal search is shown and enabled again
+                        // whatever the result.
+                        this.Enabled = false;
+                        Search searchForm = new Search();
+                        DialogResult clientIsSelected = searchForm.ShowDialog();
 
-                    // Affaire
-                    using (WebClient wc = new WebClient())
-                    {
-                        wc.Headers.Add("x-token", Globals.ThisAddIn.token);
-                        byte[] data = wc.DownloadData(baseUrl);
-                        string str = Encoding.UTF8.GetString(data);
-                        JArray joaffaire = JArray.Parse(str);
-
-                        if (joaffaire.Count > 0)
+                        if (clientIsSelected == DialogResult.OK)
                         {
-                            JObject ojaffaire = (JObject)joaffaire[0];
-                            if (ddlbEntity.Text.Trim() == "affaire")
-                            {
-                                txtAffaire.Text = ojaffaire.GetValue("aff_code").ToString();
-                                lblAffName.Text = ojaffaire.GetValue("aff_name").ToString();
-                            }
-                            else
-                            {
-                                txtAffaire.Text = ojaffaire.GetValue("co_code").ToString();
-                                lblAffName.Text = ojaffaire.GetValue("co_last_name").ToString() + " " + ojaffaire.GetValue("co_first_name").ToString();
-                            }
-
+                            txtAffaire.Text = searchForm.code;
+                            lblAffName.Text = searchForm.name;
                             Globals.ThisAddIn.aff_code = txtAffaire.Text;
                             lblAffName.Visible = true;
                         }
-                        else
+                        this.Enabled = true;
+                    }
+                    else
+                    {
+                        string baseUrl = Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text;
+                        if (ddlbEntity.Text.Trim() == "contact")
                         {
-                            Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
-                            this.Enabled = false;
-                            Search searchForm = new Search();
-                            DialogResult clientIsSelected = searchForm.ShowDialog();
+                            baseUrl = Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + txtAffaire.Text;
+                        }
 
-                            if (clientIsSelected == DialogResult.OK)
+                        // Affaire
+                        using (WebClient wc = new WebClient())
+                        {
+                            wc.Headers.Add("x-token", Globals.ThisAddIn.token);
+                            byte[] data = wc.DownloadData(baseUrl);
+                            string str = Encoding.UTF8.GetString(data);
+                            JArray joaffaire = JArray.Parse(str);
+
+                            if (joaffaire.Count > 0)
                             {
-                                txtAffaire.Text = searchForm.code;
-                                lblAffName.Text = searchForm.name;
+                                JObject ojaffaire = (JObject)joaffaire[0];
+                                if (ddlbEntity.Text.Trim() == "affaire")
+                                {
+                                    txtAffaire.Text = ojaffaire.GetValue("aff_code").ToString();
+                                    lblAffName.Text = ojaffaire.GetValue("aff_name").ToString();
+                                }
+                                else
+                                {
+                                    txtAffaire.Text = ojaffaire.GetValue("co_code").ToString();
+                                    lblAffName.Text = ojaffaire.GetValue("co_last_name").ToString() + " " + ojaffaire.GetValue("co_first_name").ToString();
+                                }
+
                                 Globals.ThisAddIn.aff_code = txtAffaire.Text;
                                 lblAffName.Visible = true;
                             }
-                            this.Enabled = true;
+                            else
+                            {
+                                Globals.ThisAddIn.searchTxt = txtAffaire.Text.Trim();
+                                this.Enabled = false;
+                                Search searchForm = new Search();
+                                DialogResult clientIsSelected = searchForm.ShowDialog();
+
+                                if (clientIsSelected == DialogResult.OK)
+                                {
+                                    txtAffaire.Text = searchForm.code;
+                                    lblAffName.Text = searchForm.name;
+                                    Globals.ThisAddIn.aff_code = txtAffaire.Text;
+                                    lblAffName.Visible = true;
+                                }
+                                this.Enabled = true;
+                            }
+                        }
+                    }
+                    // The tree is reloaded whenever a code is present, even after a cancelled search, and
+                    // the user's default folder then overrides the server default; an unknown default
+                    // falls back to the first root.
+                    if (!string.IsNullOrEmpty(txtAffaire.Text))
+                    {
+                        string ntte_Code = "AFF";
+                        if (Globals.ThisAddIn.openEntite == "contact")
+                        {
+                            ntte_Code = "CO";
+                        }
+
+                        GetIntradocTree(txtAffaire.Text.Trim(), ntte_Code);
+                        if (!string.IsNullOrEmpty(Globals.ThisAddIn.user.defaultPowerPTree))
+                        {
+                            try
+                            {
+                                this.intradocTree.SelectedNode = this.intradocTree.Nodes.Find(Globals.ThisAddIn.user.defaultPowerPTree, true).First();
+                            }
+                            catch (Exception)
+                            {
+                                if (intradocTree.Nodes.Count > 0) { intradocTree.SelectedNode = intradocTree.Nodes[0]; }
+                            }
                         }
                     }
                 }
-
-            }
-            // The tree is reloaded whenever a code is present, even after a cancelled search, and
-            // the user's default folder then overrides the server default; an unknown default
-            // falls back to the first root.
-            if (!string.IsNullOrEmpty(txtAffaire.Text))
-            {
-                string ntte_Code = "AFF";
-                if (Globals.ThisAddIn.openEntite == "contact")
+                catch (Exception ex)
                 {
-                    ntte_Code = "CO";
-                }
-
-                GetIntradocTree(txtAffaire.Text.Trim(), ntte_Code);
-                if (!string.IsNullOrEmpty(Globals.ThisAddIn.user.defaultPowerPTree))
-                {
-                    try
-                    {
-                        this.intradocTree.SelectedNode = this.intradocTree.Nodes.Find(Globals.ThisAddIn.user.defaultPowerPTree, true).First();
-                    }
-                    catch (Exception)
-                    {
-                        if (intradocTree.Nodes.Count > 0) { intradocTree.SelectedNode = intradocTree.Nodes[0]; }
-                    }
+                    MessageBox.Show(ex.Message);
                 }
             }
         }
