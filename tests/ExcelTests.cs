@@ -191,7 +191,7 @@ public class ExcelTests : HostTest
             Assert.Equal("CONS", tariff.Text);
             Assert.Equal("Consultation", Get<Label>(form, "lblTarName").Text);
             Get<TextBox>(form, "txtNbrUnit").Text = "2";
-            Call(form, "txtNbrUnit_TextChanged", form, EventArgs.Empty);
+            Call(form, "txtNbrUnit_LostFocus", form, EventArgs.Empty);
             Assert.Equal("171.00", Get<TextBox>(form, "txtAmount").Text);
 
             Click(form, "btnAdd_Click");
@@ -214,7 +214,7 @@ public class ExcelTests : HostTest
             tariff.Text = "depl";
             Call(form, "txtPrest_LostFocus", form, EventArgs.Empty);
             Assert.True(form.Enabled);
-            Call(form, "txtNbrUnit_TextChanged", form, EventArgs.Empty);
+            Call(form, "txtNbrUnit_LostFocus", form, EventArgs.Empty);
             form.Close();
         }, search =>
         {

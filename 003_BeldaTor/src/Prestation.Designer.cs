@@ -214,7 +214,7 @@ namespace BeldaTor
             this.txtNbrUnit.Size = new System.Drawing.Size(100, 26);
             this.txtNbrUnit.TabIndex = 17;
             this.txtNbrUnit.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtNbrUnit_KeyPress);
-            this.txtNbrUnit.LostFocus += new System.EventHandler(this.txtNbrUnit_TextChanged);
+            this.txtNbrUnit.LostFocus += new System.EventHandler(this.txtNbrUnit_LostFocus);
             // 
             // txtAmount
             // 
@@ -305,7 +305,7 @@ namespace BeldaTor
             this.dataGridPrest.ReadOnly = true;
             this.dataGridPrest.Size = new System.Drawing.Size(735, 533);
             this.dataGridPrest.TabIndex = 1;
-            this.dataGridPrest.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridPrest_CellContentClick);
+            this.dataGridPrest.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridPrest_CellClick);
             // 
             // code
             // 

@@ -235,9 +235,9 @@ namespace BeldaTor
                 byte[] response =
                     webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/methodesTarifs/" + Globals.ThisAddIn.user.col_Lg.ToLower());
                 string responseInString = System.Text.Encoding.UTF8.GetString(response);
-                var methoddesTar = JsonConvert.DeserializeObject<List<MethodTarif>>(responseInString);
+                var methodTarifs = JsonConvert.DeserializeObject<List<MethodTarif>>(responseInString);
                 
-                foreach (var methodTar in methoddesTar)
+                foreach (var methodTar in methodTarifs)
                 {
                     ddlbPrestMethodes.ValueMember = "dd_code";
                     ddlbPrestMethodes.DisplayMember = "dd_label";
@@ -296,10 +296,9 @@ namespace BeldaTor
         }
 
         /// <summary>
-        /// The designer wires this handler to txtNbrUnit.LostFocus, not TextChanged, so the
-        /// quantity is sent once when the field is left rather than on each keystroke.
+        /// The quantity is sent once when the field is left rather than on each keystroke.
         /// </summary>
-        private void txtNbrUnit_TextChanged(object sender, EventArgs e)
+        private void txtNbrUnit_LostFocus(object sender, EventArgs e)
         {
             if (firstLoad == false)
             {
@@ -513,9 +512,9 @@ namespace BeldaTor
         }
 
         /// <summary>
-        /// Wired to CellClick. RowIndex is -1 for a header click, which must not change preCode.
+        /// RowIndex is -1 for a header click, which must not change preCode.
         /// </summary>
-        private void dataGridPrest_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        private void dataGridPrest_CellClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex >= 0)
             {
