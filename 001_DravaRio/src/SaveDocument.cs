@@ -50,10 +50,10 @@ namespace DravaRio
             txtFilename.Text = DateTime.Now.ToString("yyyy-MM-dd");
 
             string doc_uuid = String.Empty;
-            dynamic properties1 = ((dynamic)Globals.ThisAddIn.Application.ActiveDocument.BuiltInDocumentProperties);
+            dynamic properties1 = Globals.ThisAddIn.Application.ActiveDocument.BuiltInDocumentProperties;
             txtComment.Text = properties1["Comments"].Value;
 
-            dynamic properties = ((dynamic)Globals.ThisAddIn.Application.ActiveDocument.CustomDocumentProperties);
+            dynamic properties = Globals.ThisAddIn.Application.ActiveDocument.CustomDocumentProperties;
             foreach (Microsoft.Office.Core.DocumentProperty docProperty in properties)
             {
                 if (docProperty.Name == "document-uuid")
@@ -202,7 +202,7 @@ namespace DravaRio
 
         private string getAvoWordProperty(string name)
         {
-            dynamic properties = ((dynamic)Globals.ThisAddIn.Application.ActiveDocument.CustomDocumentProperties);
+            dynamic properties = Globals.ThisAddIn.Application.ActiveDocument.CustomDocumentProperties;
             string value = string.Empty;
             foreach (Microsoft.Office.Core.DocumentProperty docProperty in properties)
             {
@@ -227,7 +227,7 @@ namespace DravaRio
                 JObject jsonTreeObject = JObject.Parse(result);
                 JToken trees = jsonTreeObject.GetValue("tree");
 
-                foreach (JToken token in (JContainer)jsonTreeObject.GetValue("tree"))
+                foreach (JToken token in jsonTreeObject.GetValue("tree"))
                 {                    
                     JObject treeitem = (JObject)token;
                     string nbDoc = treeitem.GetValue("NbDoc").ToString();
@@ -301,7 +301,7 @@ namespace DravaRio
         {
             if (item.GetValue("children") != null)
             {
-                foreach (JToken itemtoken in (JContainer)item.GetValue("children"))
+                foreach (JToken itemtoken in item.GetValue("children"))
                 {
                     JObject childitem = (JObject)itemtoken;
 
@@ -402,8 +402,7 @@ namespace DravaRio
                 requestStream.Write(postHeaderBytes, 0, postHeaderBytes.Length);
 
                 // Write out the file contents
-                byte[] buffer = new Byte[checked((uint)Math.Min(4096,
-                                         (int)fileStream.Length))];
+                byte[] buffer = new Byte[Math.Min(4096, (int)fileStream.Length)];
                 int bytesRead = 0;
                 while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
                     requestStream.Write(buffer, 0, bytesRead);

@@ -164,9 +164,9 @@ namespace PrileLix
 
                 // The search is posted as form fields; empty fields are still sent as empty
                 // strings.
-                nvc.Add("entity", ddlbEntity.Text.ToString().Trim());
+                nvc.Add("entity", ddlbEntity.Text.Trim());
                 nvc.Add("entity_id", txtAffaire.Text.Trim());
-                nvc.Add("fulltext", txtFullText.Text.ToString().Trim());
+                nvc.Add("fulltext", txtFullText.Text.Trim());
 
 
                 // The whole address, including the base server URL, is lowercased before posting.

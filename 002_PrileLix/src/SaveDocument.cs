@@ -576,8 +576,7 @@ namespace PrileLix
                 requestStream.Write(postHeaderBytes, 0, postHeaderBytes.Length);
 
                 // Write out the file contents
-                byte[] buffer = new Byte[checked((uint)Math.Min(4096,
-                                         (int)fileStream.Length))];
+                byte[] buffer = new Byte[Math.Min(4096, (int)fileStream.Length)];
                 int bytesRead = 0;
                 while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
                     requestStream.Write(buffer, 0, bytesRead);
@@ -793,7 +792,7 @@ namespace PrileLix
                         {
                             Globals.ThisAddIn.activedialogsave = false;
                             string pdfpath = Globals.ThisAddIn.gedPath + txtFilename.Text + ".pdf";
-                            ((Microsoft.Office.Interop.PowerPoint._Presentation)Globals.ThisAddIn.Application.ActivePresentation).SaveAs(pdfpath, PpSaveAsFileType.ppSaveAsPDF, Microsoft.Office.Core.MsoTriState.msoTriStateMixed);
+                            Globals.ThisAddIn.Application.ActivePresentation.SaveAs(pdfpath, PpSaveAsFileType.ppSaveAsPDF, Microsoft.Office.Core.MsoTriState.msoTriStateMixed);
                             CookieContainer ck = new CookieContainer();
                             NameValueCollection param = new NameValueCollection();
                             param["entity"] = ddlbEntity.Text;

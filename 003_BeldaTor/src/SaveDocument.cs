@@ -48,9 +48,9 @@ namespace BeldaTor
             }
             txtFilename.Text = DateTime.Now.ToString("yyyy-MM-dd");
             string doc_uuid = String.Empty;
-            dynamic sumInfo = (DocumentProperties)Globals.ThisAddIn.Application.ActiveWorkbook.BuiltinDocumentProperties;
+            dynamic sumInfo = Globals.ThisAddIn.Application.ActiveWorkbook.BuiltinDocumentProperties;
             txtComment.Text = sumInfo["Comments"].Value;
-            dynamic customInfo = (DocumentProperties)Globals.ThisAddIn.Application.ActiveWorkbook.CustomDocumentProperties;
+            dynamic customInfo = Globals.ThisAddIn.Application.ActiveWorkbook.CustomDocumentProperties;
             // Custom properties are read in a single pass. "document-uuid" is only remembered here
             // and is matched against the known documents after the loop.
             foreach (DocumentProperty prop in customInfo)
@@ -463,8 +463,7 @@ namespace BeldaTor
                 requestStream.Write(postHeaderBytes, 0, postHeaderBytes.Length);
 
                 // Write out the file contents
-                byte[] buffer = new Byte[checked((uint)Math.Min(4096,
-                                         (int)fileStream.Length))];
+                byte[] buffer = new Byte[Math.Min(4096, (int)fileStream.Length)];
                 int bytesRead = 0;
                 while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
                     requestStream.Write(buffer, 0, bytesRead);

@@ -28,12 +28,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public interface _Presentation
-    {
-        void SaveAs(string FileName, PpSaveAsFileType FileFormat, MsoTriState EmbedTrueTypeFonts);
-    }
-
-    public class Presentation : FileDocument, _Presentation
+    public class Presentation : FileDocument
     {
         internal Presentation(string path) : base(path)
         {
