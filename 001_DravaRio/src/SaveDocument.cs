@@ -225,7 +225,6 @@ namespace DravaRio
                 var result = Encoding.UTF8.GetString(resultb);
 
                 JObject jsonTreeObject = JObject.Parse(result);
-                JToken trees = jsonTreeObject.GetValue("tree");
 
                 foreach (JToken token in jsonTreeObject.GetValue("tree"))
                 {                    
@@ -593,7 +592,6 @@ namespace DravaRio
 
         private void intradocTree_DrawNode(object sender, DrawTreeNodeEventArgs e)
         {
-            TreeNodeStates state = e.State;
             // Nodes with no font or colour of their own use the tree's settings.
             Font font = e.Node.NodeFont ?? e.Node.TreeView.Font;
             Color fore;

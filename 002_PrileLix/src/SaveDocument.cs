@@ -197,7 +197,6 @@ namespace PrileLix
                 byte[] data = wc2.DownloadData(Globals.ThisAddIn.smacUrl + "api/document/tree/" + affcode + "/" + type);
                 string str = System.Text.Encoding.UTF8.GetString(data);
                 JObject json = JObject.Parse(str);
-                JToken trees = json.GetValue("tree");
                 foreach (JToken tree in json.GetValue("tree"))
                 {
                     JObject tr = (JObject)tree;
@@ -470,7 +469,7 @@ namespace PrileLix
                         {
                             Prestation prestation = new Prestation();
                             Globals.ThisAddIn.comment = txtComment.Text;
-                            DialogResult resultPrestation = prestation.ShowDialog();
+                            prestation.ShowDialog();
                         }
                     }
                     else
@@ -904,7 +903,7 @@ namespace PrileLix
                         {
                             Prestation prestation = new Prestation();
                             Globals.ThisAddIn.comment = txtComment.Text;
-                            DialogResult resultPrestation = prestation.ShowDialog();
+                            prestation.ShowDialog();
                         }
                     }
                     else
@@ -967,7 +966,6 @@ namespace PrileLix
         /// </summary>
         private void intradocTree_DrawNode(object sender, DrawTreeNodeEventArgs e)
         {
-            TreeNodeStates state = e.State;
             System.Drawing.Font nodeFont = e.Node.NodeFont ?? e.Node.TreeView.Font;
             Color color = e.Node.ForeColor;
             if (color == Color.Empty)

@@ -390,12 +390,10 @@ namespace BeldaTor
                         {
                             webClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
                             webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-                            byte[] response =
-                                webClient.UploadValues(Globals.ThisAddIn.smacUrl + "api/miridor/savePrest", "POST",
+                            // The response body is not inspected. A failing request surfaces
+                            // only as a WebException, caught below.
+                            webClient.UploadValues(Globals.ThisAddIn.smacUrl + "api/miridor/savePrest", "POST",
                                     nameValueCollection);
-                            // The response body is read but not inspected. A failing request
-                            // surfaces only as a WebException, caught below.
-                            var responseInString = System.Text.Encoding.UTF8.GetString(response);
                         }
 
                         // The list is reloaded before the reset, so it shows the entry just saved.
@@ -493,10 +491,8 @@ namespace BeldaTor
                         webClient.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
                         webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
 
-                        byte[] response =
-                            webClient.UploadValues(Globals.ThisAddIn.smacUrl + "api/miridor/deletePrest", "POST",
+                        webClient.UploadValues(Globals.ThisAddIn.smacUrl + "api/miridor/deletePrest", "POST",
                                 nameValueCollection);
-                        string responseInString = System.Text.Encoding.UTF8.GetString(response);
                         // Reloading resets preCode to the first remaining row, or disables Delete
                         // when the list is empty.
                         getPrestLines();

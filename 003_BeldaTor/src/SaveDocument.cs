@@ -246,11 +246,9 @@ namespace BeldaTor
 
 
 
-                            string uploadfile = path;
-
                             // A multipart POST, with the form fields sent in the query string
                             // rather than in the body.
-                            string result = UploadFileEx(uploadfile, Url, "file", null, querystring, cookies, Method);
+                            string result = UploadFileEx(path, Url, "file", null, querystring, cookies, Method);
                             responseSave response = JsonConvert.DeserializeObject<responseSave>(result);
                         }
                         #endregion
@@ -500,7 +498,6 @@ namespace BeldaTor
                 var datastring = System.Text.Encoding.UTF8.GetString(data);
 
                 JObject o = JObject.Parse(datastring);
-                JToken jtokenTree = o.GetValue("tree");
 
                 foreach (JToken jitem in o.GetValue("tree"))
                 {
@@ -823,9 +820,7 @@ namespace BeldaTor
 
 
 
-                            string uploadfile = path;
-
-                            string result = UploadFileEx(uploadfile, Url, "file", null, querystring, cookies, Method);
+                            string result = UploadFileEx(path, Url, "file", null, querystring, cookies, Method);
                             responseSave response = JsonConvert.DeserializeObject<responseSave>(result);
                         }
                         #endregion
@@ -948,7 +943,6 @@ namespace BeldaTor
         /// </summary>
         private void intradocTree_DrawNode(object sender, DrawTreeNodeEventArgs e)
         {
-            TreeNodeStates state = e.State;
             Font nodeFont = e.Node.NodeFont ?? e.Node.TreeView.Font;
             Color foreColor = e.Node.ForeColor;
             if (foreColor == Color.Empty) foreColor = e.Node.TreeView.ForeColor;
