@@ -50,8 +50,8 @@ namespace DravaRio
             txtFilename.Text = DateTime.Now.ToString("yyyy-MM-dd");
 
             string doc_uuid = String.Empty;
-            dynamic properties1 = Globals.ThisAddIn.Application.ActiveDocument.BuiltInDocumentProperties;
-            txtComment.Text = properties1["Comments"].Value;
+            dynamic builtInProperties = Globals.ThisAddIn.Application.ActiveDocument.BuiltInDocumentProperties;
+            txtComment.Text = builtInProperties["Comments"].Value;
 
             dynamic properties = Globals.ThisAddIn.Application.ActiveDocument.CustomDocumentProperties;
             foreach (Microsoft.Office.Core.DocumentProperty docProperty in properties)
@@ -67,9 +67,9 @@ namespace DravaRio
                         if (!string.IsNullOrEmpty(docProperty.Value.ToString()))
                         {
                             webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-                            byte[] resultb1 = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + docProperty.Value.ToString());
-                            var result1 = Encoding.UTF8.GetString(resultb1);
-                            var affaires = JsonConvert.DeserializeObject<List<Affaire>>(result1);                            
+                            byte[] resultb = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + docProperty.Value.ToString());
+                            var result = Encoding.UTF8.GetString(resultb);
+                            var affaires = JsonConvert.DeserializeObject<List<Affaire>>(result);                            
                             if (affaires.Count > 0)
                             {
                                 txtAffaire.Text = affaires[0].aff_code;
@@ -108,9 +108,9 @@ namespace DravaRio
                         if (ddlbEntity.Text.Trim() == "affaire")
                         {
                             webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-                            byte[] resultb1 = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + findedDoc.entity_id.Trim());
-                            var result1 = Encoding.UTF8.GetString(resultb1);
-                            var affaires = JsonConvert.DeserializeObject<List<Affaire>>(result1);
+                            byte[] resultb = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + findedDoc.entity_id.Trim());
+                            var result = Encoding.UTF8.GetString(resultb);
+                            var affaires = JsonConvert.DeserializeObject<List<Affaire>>(result);
 
                             if (affaires.Count > 0)
                             {
@@ -123,9 +123,9 @@ namespace DravaRio
                         else
                         {
                             webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
-                            byte[] resultb1 = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + findedDoc.entity_id.Trim());
-                            var result1 = Encoding.UTF8.GetString(resultb1);
-                            var contacts = JsonConvert.DeserializeObject<List<Contact>>(result1);
+                            byte[] resultb = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/contact/" + findedDoc.entity_id.Trim());
+                            var result = Encoding.UTF8.GetString(resultb);
+                            var contacts = JsonConvert.DeserializeObject<List<Contact>>(result);
 
                             if (contacts.Count > 0)
                             {

@@ -191,10 +191,10 @@ namespace PrileLix
         {
             this.intradocTree.Nodes.Clear();
 
-            using (WebClient wc2 = new WebClient())
+            using (WebClient wc = new WebClient())
             {
-                wc2.Headers.Add("x-token", Globals.ThisAddIn.token);
-                byte[] data = wc2.DownloadData(Globals.ThisAddIn.smacUrl + "api/document/tree/" + affcode + "/" + type);
+                wc.Headers.Add("x-token", Globals.ThisAddIn.token);
+                byte[] data = wc.DownloadData(Globals.ThisAddIn.smacUrl + "api/document/tree/" + affcode + "/" + type);
                 string str = System.Text.Encoding.UTF8.GetString(data);
                 JObject json = JObject.Parse(str);
                 foreach (JToken tree in json.GetValue("tree"))
@@ -202,14 +202,14 @@ namespace PrileLix
                     JObject tr = (JObject)tree;
                     string nbdoc = tr.GetValue("NbDoc").ToString();
 
-                    TreeNode Node1 = new TreeNode();
+                    TreeNode node = new TreeNode();
 
-                    Node1.Name = tr.GetValue("Code").ToString();
+                    node.Name = tr.GetValue("Code").ToString();
                     // A non-zero count is appended as "(n)", e.g. "Devis(3)"; the save handlers
                     // strip it again when building the folder path.
-                    Node1.Text = tr.GetValue("Lib").ToString() + (nbdoc != "0" ? "(" + nbdoc + ")" : "");
+                    node.Text = tr.GetValue("Lib").ToString() + (nbdoc != "0" ? "(" + nbdoc + ")" : "");
 
-                    intradocTree.Nodes.Add(Node1);
+                    intradocTree.Nodes.Add(node);
 
                     addtree(tr);
                 }
@@ -236,10 +236,10 @@ namespace PrileLix
         /// </summary>
         private void getDefaultTreeAff(string affcode)
         {
-            using (WebClient wc3 = new WebClient())
+            using (WebClient wc = new WebClient())
             {
-                wc3.Headers.Add("x-token", Globals.ThisAddIn.token);
-                byte[] data = wc3.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/getdefaulttree/AFF/" + affcode.Trim() + "/ppt");
+                wc.Headers.Add("x-token", Globals.ThisAddIn.token);
+                byte[] data = wc.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/getdefaulttree/AFF/" + affcode.Trim() + "/ppt");
                 string str = System.Text.Encoding.UTF8.GetString(data);
                 if (!string.IsNullOrEmpty(str))
                 {
@@ -283,12 +283,12 @@ namespace PrileLix
                     JObject ch = (JObject)child;
                     string nbdoc = ch.GetValue("NbDoc").ToString();
 
-                    TreeNode Node1 = new TreeNode();
+                    TreeNode node = new TreeNode();
 
-                    Node1.Name = ch.GetValue("Code").ToString();
-                    Node1.Text = ch.GetValue("Lib").ToString() + (nbdoc != "0" ? "(" + nbdoc + ")" : "");
+                    node.Name = ch.GetValue("Code").ToString();
+                    node.Text = ch.GetValue("Lib").ToString() + (nbdoc != "0" ? "(" + nbdoc + ")" : "");
 
-                    this.intradocTree.Nodes.Find(item.GetValue("Code").ToString(), true).First().Nodes.Add(Node1);
+                    this.intradocTree.Nodes.Find(item.GetValue("Code").ToString(), true).First().Nodes.Add(node);
 
                     if (ch.GetValue("children") != null)
                     {

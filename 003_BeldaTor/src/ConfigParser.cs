@@ -188,10 +188,9 @@ namespace BeldaTor
             else
             {
                 // Utilisation de l'authentification SQL
-                string resultat = Environment.UserName;
                 // Without a LogId, the login is "av" followed by the Windows user name, e.g.
                 // "avjdupont".
-                string logId = !string.IsNullOrEmpty(DefaultDatabase.LogId) ? DefaultDatabase.LogId : "av"+ resultat;
+                string logId = !string.IsNullOrEmpty(DefaultDatabase.LogId) ? DefaultDatabase.LogId : "av"+ Environment.UserName;
                 string logPass = !string.IsNullOrEmpty(DefaultDatabase.LogPass) ? DefaultDatabase.LogPass : "<default-db-password>";
                 connectionString = $"Server={DefaultServerName};Database={DefaultDatabase.Database};User Id={logId};Password={logPass};Connection Timeout=30";
             }

@@ -19,11 +19,10 @@ namespace BeldaTor
             DateTime date = DateTime.Now;
             var date0 = new DateTime(1970, 1, 1);
             var now = date.Date - date0;
-            // Whole days since 1970 despite the name.
-            int millisSinceEpoch = (int)now.TotalDays;
+            int daysSinceEpoch = (int)now.TotalDays;
             // Seconds since 1970 from local time minus one hour, times 23; e.g. 1000 s gives
             // 23000.
-            long timestamp = (millisSinceEpoch * 24 * 3600 + date.Hour * 3600 + date.Minute * 60 + date.Second - 3600) * 23L;
+            long timestamp = (daysSinceEpoch * 24 * 3600 + date.Hour * 3600 + date.Minute * 60 + date.Second - 3600) * 23L;
             guid = timestamp.ToString();
             page = helppage;
             int s = date.Second;
