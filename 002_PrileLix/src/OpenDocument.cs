@@ -98,7 +98,7 @@ namespace PrileLix
                         docUrl = System.Web.HttpUtility.UrlDecode(remotedDocument.url);
 
                         Close();
-                    };
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -300,7 +300,7 @@ namespace PrileLix
                             webClient.Headers.Add("x-token", Globals.ThisAddIn.token);
 
                             //Resultat json
-                            byte[] page = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text); ;
+                            byte[] page = webClient.DownloadData(Globals.ThisAddIn.smacUrl + "api/miridor/affaire/" + txtAffaire.Text);
                             String plaintText = System.Text.Encoding.UTF8.GetString(page);
 
                             //transforme le resultat Json en liste d'affaires

@@ -946,7 +946,7 @@ namespace PrileLix
         private bool ContainsSpecialChars(string s)
         {
             var specialChars = "\"*/\\<>|:?";
-            return (s.IndexOfAny(specialChars.ToCharArray()) == -1) ? false : true;
+            return s.IndexOfAny(specialChars.ToCharArray()) != -1;
         }
 
         /// <summary>

@@ -923,7 +923,7 @@ namespace BeldaTor
         private bool ContainsSpecialChars(string s)
         {
             string specialChars = "\"*/\\<>|:?";
-            return !(s.IndexOfAny(specialChars.ToCharArray()) == -1);
+            return s.IndexOfAny(specialChars.ToCharArray()) != -1;
         }
 
         /// <summary>
